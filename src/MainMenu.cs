@@ -122,7 +122,7 @@ public class MainMenu : MonoBehaviour
             return;
 
         // Navegación vertical con DPAD
-        float verticalInput = Input.GetAxis("DPAD_v");
+        float verticalInput = Input.GetAxis("DPAD_V");
         
         if (verticalInput > 0.5f) // DPAD Up
         {

@@ -115,6 +115,8 @@ public class PauseManager : MonoBehaviour
         }
 
         isPaused = true;
+        // El menú no lee en este frame la misma tecla que acaba de pausar
+        lastInputTime = Time.realtimeSinceStartup;
         
         // Guarda el timeScale actual y lo pausa
         originalTimeScale = Time.timeScale;
@@ -278,15 +280,13 @@ public class PauseManager : MonoBehaviour
         if (verticalInput > 0.5f) // DPAD Up
         {
             Debug.Log("Navegando hacia arriba");
-            // Axis up calls NavigateDown and axis down calls NavigateUp. Arrow keys and W/S below
-            // use the other mapping.
-            NavigateDown();
+            NavigateUp();
             lastInputTime = Time.realtimeSinceStartup;
         }
         else if (verticalInput < -0.5f) // DPAD Down
         {
             Debug.Log("Navegando hacia abajo");
-            NavigateUp();
+            NavigateDown();
             lastInputTime = Time.realtimeSinceStartup;
         }
         
