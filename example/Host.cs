@@ -63,7 +63,7 @@ public static class Host
     static void Show()
     {
         Console.WriteLine("Escena: " + SceneManager.GetActiveScene().name);
-        foreach (GameObject gameObject in Engine.objects.FindAll(o => o.activeInHierarchy))
+        foreach (GameObject gameObject in Engine.Active())
         {
             Button button = gameObject.GetComponent<Button>();
             TextMeshProUGUI text = gameObject.GetComponent<TextMeshProUGUI>();

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        internal static List<GameObject> Active() => objects.Where(o => o.activeInHierarchy).ToList();
+        public static List<GameObject> Active() => objects.Where(o => o.activeInHierarchy).ToList();
 
         static List<T> ActiveComponents<T>() => Active().SelectMany(o => o.components).OfType<T>().ToList();
 
