@@ -231,7 +231,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
-        public static float GetAxisRaw(string axisName) => axes.GetValueOrDefault(axisName);
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButtonDown(string buttonName) => pressed.Contains(buttonName);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key.ToString());
     }
