@@ -306,14 +306,14 @@ public class PauseManager : MonoBehaviour
             lastInputTime = Time.realtimeSinceStartup;
         }
 
-        // Usar flechas del teclado como respaldo
-        if (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.W))
+        // Usar flechas del teclado como respaldo, si el eje (que en Unity ya las incluye) no ha navegado
+        if (Mathf.Abs(verticalInput) <= 0.5f && (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.W)))
         {
             Debug.Log("Flecha arriba presionada");
             NavigateUp();
             lastInputTime = Time.realtimeSinceStartup;
         }
-        if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S))
+        if (Mathf.Abs(verticalInput) <= 0.5f && (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S)))
         {
             Debug.Log("Flecha abajo presionada");
             NavigateDown();

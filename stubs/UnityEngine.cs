@@ -225,12 +225,15 @@ namespace UnityEngine
     }
 
     // El anfitrión dice, en cada frame, qué teclas y botones se pulsaron y el valor de cada eje.
+    // Como en los ejes por defecto de Unity, las flechas y W/S mueven también "Vertical" en su frame.
     public static class Input
     {
         public static readonly HashSet<string> pressed = new HashSet<string>();
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
+        public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName)
+            + (axisName == "Vertical" && (pressed.Contains("UpArrow") || pressed.Contains("W")) ? 1 : 0)
+            - (axisName == "Vertical" && (pressed.Contains("DownArrow") || pressed.Contains("S")) ? 1 : 0);
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButtonDown(string buttonName) => pressed.Contains(buttonName);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key.ToString());

@@ -233,7 +233,12 @@ public class JobsTests
         Host.Type("Escape 10");
         Host.Type("DPAD_V=1");
         Assert.Same(Find<Button>("MainMenuButton"), Button.selected);
+        // Una flecha mueve también el eje Vertical, y aun así la selección avanza un solo paso
         Host.Type("DPAD_V=0 10");
+        Host.Type("DownArrow");
+        Assert.Same(Find<Button>("ResumeButton"), Button.selected);
+        Host.Type("10");
+        Host.Type("UpArrow 10");
         Host.Type("Submit");
         Assert.Equal(("MainMenu", 1f), (Scene, Time.timeScale));
     }
