@@ -86,8 +86,8 @@ public class MainMenu : MonoBehaviour
     {
         int minutes = Mathf.FloorToInt(timeInSeconds / 60);
         int seconds = Mathf.FloorToInt(timeInSeconds % 60);
-        int milliseconds = Mathf.FloorToInt((timeInSeconds % 1) * 100);
-        return string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, milliseconds);
+        int centiseconds = Mathf.FloorToInt((timeInSeconds % 1) * 100);
+        return string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, centiseconds);
     }
 
     private void InitializeButtonNavigation()
