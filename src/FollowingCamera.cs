@@ -1,11 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// Each physics step, the camera stays distance units from the player along its current line of
+/// sight and eases toward that point.
+/// </summary>
 public class FollowingCamera : MonoBehaviour
 {
-    /// <summary>
-    /// Each physics step, the camera stays distance units from the player along its current line of
-    /// sight and eases toward that point.
-    /// </summary>
     public PlayerController objectToFollow;
     public float followSpeed = 5f;
     public float distance = 10f;
