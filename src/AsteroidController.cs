@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Each rock picks one heading at spawn and keeps it, so it flies at where the player was, not
